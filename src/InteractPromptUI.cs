@@ -62,6 +62,7 @@ public class InteractPromptUI : MonoBehaviour
     /// </summary>
     private void LateUpdate()
     {
+        InputDeviceTracker.Poll();
         IInteractable candidate = PlayerInteractor.CurrentCandidate;
         Transform anchor = PlayerInteractor.CurrentCandidateTransform;
 
