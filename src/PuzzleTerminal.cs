@@ -68,7 +68,7 @@ public class PuzzleTerminal : MonoBehaviour, IInteractable
     /// </summary>
     public void WinToast()
     {
-        CollectibleUIManager.Instance.ShowCollectible(collectible.itemName, collectible.description, collectible.displaySprite, collectible.pickupSound, 0f, 0f);
+        CollectibleUIManager.Instance.ShowCollectible(collectible.itemName, collectible.description, collectible.displaySprite, collectible.pickupSound, collectible.pickupVolume, collectible.pickupPitch);
     }
     private void HandleCompleted()
     {
