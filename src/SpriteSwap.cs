@@ -12,7 +12,8 @@ public class SpriteSwap : MonoBehaviour
 
     void Awake()
     {
-        isSquinting = false;
+        // True makes the first Space apply newSprites.
+        isSquinting = true;
         // Only active children are collected; defaultSprites uses the same index order.
         childSpriteRenderers = GetComponentsInChildren<SpriteRenderer>();
         defaultSprites = new Sprite[childSpriteRenderers.Length];
@@ -27,7 +28,6 @@ public class SpriteSwap : MonoBehaviour
 
     void Update()
     {
-        isSquinting = !isSquinting;
         if (Input.GetKeyDown(KeyCode.Space))
         {
             Swap();
