@@ -171,7 +171,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
@@ -234,11 +233,7 @@ namespace UnityEngine
             set => localPosition = parentField == null ? value : value - parentField.position;
         }
 
-        public Transform parent
-        {
-            get => parentField;
-            set => SetParent(value);
-        }
+        public Transform parent => parentField;
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {

@@ -86,7 +86,7 @@ namespace UnityEngine
     {
         None,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Space, Escape, Return, Tab, Backspace,
+        Space, Escape,
         UpArrow, DownArrow, LeftArrow, RightArrow,
         LeftShift, RightShift, LeftControl, RightControl,
         JoystickButton0, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4,
