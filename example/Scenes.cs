@@ -68,7 +68,8 @@ public static class Scenes
         menu.continueButton = Child(menu.actionPanel, "ContinueButton", 0, 1, typeof(Button)).GetComponent<Button>();
         menu.deleteButton = Child(menu.actionPanel, "DeleteButton", 0, 0, typeof(Button)).GetComponent<Button>();
         menu.backButton = Child(menu.actionPanel, "BackButton", 0, -1, typeof(Button)).GetComponent<Button>();
-        menu.levelScenes = new[] { MainMenu, Level };
+        // level_id is the scene's build index; the menu's index is left blank, so level 0 starts the new game's scene.
+        menu.levelScenes = new[] { "", Level };
 
         GameObject quit = Root("QuitButton", 0, -3, typeof(Button), typeof(QuitGame));
         quit.GetComponent<Button>().onClick.AddListener(quit.GetComponent<QuitGame>().Quit);
