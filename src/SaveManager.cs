@@ -69,7 +69,8 @@ public class SaveManager : MonoBehaviour
         IsQuitting = true;
     }
 
-    public bool SlotExists(int slot) => File.Exists(SlotPath(slot));
+    /// <summary>True when the slot holds a save that GetSlot can read.</summary>
+    public bool SlotExists(int slot) => GetSlot(slot) != null;
 
     /// <summary>Reads a slot without making it current; null when it has no save or can't be read.</summary>
     public SlotData GetSlot(int slot)
