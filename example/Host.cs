@@ -68,6 +68,10 @@ public static class Host
                 Find(string.Join(" ", words[1..^2])).transform.position = new Vector3(Number(words[^2]), Number(words[^1]), 0);
                 Frames(1);
                 break;
+            case "screen":
+                Screen.SetResolution(int.Parse(words[1]), int.Parse(words[2]), false);
+                Frames(1);
+                break;
             case "wait":
                 Frames((int)MathF.Round(Number(words[1]) / FrameSeconds));
                 break;
