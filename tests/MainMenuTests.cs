@@ -94,22 +94,37 @@ public class MainMenuTests : World
         Saved(1, "{\"level_id\":7}");
         Menu();
         Run("click Slot_1", "click ContinueButton", "wait 0.1");
-        Assert.Equal(Scenes.MainMenu, Scene);
-        Run("wait 2.6", "click Slot_2", "click ContinueButton", "wait 0.1");
+        Assert.Equal(Scenes.Level, Scene);
+        Assert.Equal(0, SaveManager.Instance.CurrentSlotData.level_id);
+        Menu();
+        Run("click Slot_2", "click ContinueButton", "wait 0.1");
         Assert.Equal(Scenes.Level, Scene);
         Assert.Equal(7, SaveManager.Instance.CurrentSlotData.level_id);
     }
 
     [Fact]
-    public void ContinueOnASlotThatCannotBeReadLeavesTheMenu()
+    public void AnUnreadableSlotIsOfferedAsNewAndAFailedContinueLeavesTheMenu()
     {
         Saved(0, "not json");
+        Saved(1, "{\"level_id\":1}");
         Menu();
-        Run("click Slot_1", "click ContinueButton", "wait 0.1");
+        Assert.Equal("Slot 1   Empty", Get<TMPro.TMP_Text>("Slot_1").text);
+        Assert.Equal("Slot 2   Level 1   Keys 0   Pages 0", Get<TMPro.TMP_Text>("Slot_2").text);
+
+        Run("click Slot_2");
+        File.Delete(SavePath("slot1.json"));
+        Run("click ContinueButton", "wait 0.1");
         Assert.Equal(Scenes.MainMenu, Scene);
         Assert.True(Find("ActionPanel").activeSelf);
         Assert.Null(SaveManager.Instance.CurrentSlotData);
-        Assert.False(SaveManager.Instance.LoadGame(3));
+        Assert.DoesNotContain("Error", output.ToString());
+
+        Run("click BackButton", "click Slot_1");
+        Assert.True(Find("NewGameButton").activeSelf);
+        Assert.False(Find("ContinueButton").activeSelf);
+        Run("click NewGameButton", "wait 0.1");
+        Assert.Equal(Scenes.Level, Scene);
+        Assert.Equal(0, SaveManager.Instance.GetSlot(0).level_id);
     }
 
     [Fact]
