@@ -19,6 +19,8 @@ public class CollectibleUIManager : MonoBehaviour
 
     void Awake()
     {
+        // Cached first: a duplicate still runs OnEnable, whose coroutine reads it.
+        rectTransform = itemImage.GetComponent<RectTransform>(); 
         if (Instance != null && Instance != this)
         {
             Destroy(gameObject);
@@ -29,7 +31,6 @@ public class CollectibleUIManager : MonoBehaviour
         DontDestroyOnLoad(gameObject);
 
         panel.SetActive(false);
-        rectTransform = itemImage.GetComponent<RectTransform>(); 
     }
 
     void OnEnable()

@@ -24,6 +24,8 @@ public class SFXManager : MonoBehaviour
     {
         if (sfxSource != null && clip != null)
         {
+            // The other two set the shared source's pitch, so the plain play sets it back.
+            sfxSource.pitch = 1f;
             sfxSource.PlayOneShot(clip, 0.5f);
         }
     }
@@ -40,7 +42,7 @@ public class SFXManager : MonoBehaviour
     {
         if (sfxSource != null && clip != null)
         {
-            // Pitch is set on the shared source and stays in effect for later one-shots.
+            // Pitch is set on the shared source and stays in effect until the next play sets it.
             sfxSource.pitch = pitchScale;
             sfxSource.PlayOneShot(clip, volumeScale);
         }

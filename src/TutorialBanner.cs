@@ -231,8 +231,13 @@ public class TutorialBanner : MonoBehaviour
         {
             // Realtime wait, so auto-hide still fires while the game is paused.
             yield return new WaitForSecondsRealtime(autoHideAfter);
-            // The player may already have dismissed it during the wait.
-            if (isOpen) Hide();
+            // The player may already have dismissed it during the wait. Hide leaves running on its
+            // fade-out, so a later Show can stop it.
+            if (isOpen)
+            {
+                Hide();
+                yield break;
+            }
         }
 
         running = null;

@@ -212,7 +212,8 @@ public class SystemTests : World
         sfx.PlaySFX(clip, 0.5f, 2f);
         sfx.PlayMuffled(clip);
         sfx.PlayMuffledUpOctave(clip);
-        Assert.Equal(new[] { "[sound] beep volume 0.5 pitch 2", "[sound] beep volume 0.5 pitch 2", "[sound] beep volume 0.5 pitch 3" }, Sounds());
+        sfx.PlayMuffled(clip);
+        Assert.Equal(new[] { "[sound] beep volume 0.5 pitch 2", "[sound] beep volume 0.5 pitch 1", "[sound] beep volume 0.5 pitch 3", "[sound] beep volume 0.5 pitch 1" }, Sounds());
         Load(Scenes.Level);
         Assert.Same(sfx, SFXManager.Instance);
         Assert.Single(Object.FindObjectsByType<SFXManager>(FindObjectsInactive.Include, FindObjectsSortMode.None));
