@@ -8,12 +8,12 @@ public class SpriteSwap : MonoBehaviour
     public Sprite[] newSprites;
     private SpriteRenderer[] childSpriteRenderers;
     private Sprite[] defaultSprites;
-    private bool isSquinting = false;
+    private bool showingDefaults = false;
 
     void Awake()
     {
-        // True makes the first Space apply newSprites.
-        isSquinting = true;
+        // The children start on their default sprites, so the first Space applies newSprites.
+        showingDefaults = true;
         // Only active children are collected; defaultSprites uses the same index order.
         childSpriteRenderers = GetComponentsInChildren<SpriteRenderer>();
         defaultSprites = new Sprite[childSpriteRenderers.Length];
@@ -38,7 +38,7 @@ public class SpriteSwap : MonoBehaviour
     {
         // False restores the defaults and true applies newSprites; each branch sets the flag to
         // the other state.
-        if (!isSquinting)
+        if (!showingDefaults)
         {
             // Restore Default Sprites
             for (int i = 0; i < childSpriteRenderers.Length; i++)
@@ -48,9 +48,9 @@ public class SpriteSwap : MonoBehaviour
                     childSpriteRenderers[i].sprite = defaultSprites[i];
                 }
             }
-            isSquinting = true;
+            showingDefaults = true;
         }
-        else if (isSquinting)
+        else if (showingDefaults)
         {
             // Assign New Sprites
             for (int i = 0; i < childSpriteRenderers.Length; i++)
@@ -62,7 +62,7 @@ public class SpriteSwap : MonoBehaviour
                     childSpriteRenderers[i].sprite = newSprites[i % newSprites.Length];
                 }
             }
-            isSquinting = false;
+            showingDefaults = false;
         }
     }
 }
