@@ -73,12 +73,12 @@ public class CollectibleUIManager : MonoBehaviour
         while (true)
         {
 
-            float sinValue = Mathf.PingPong(Time.time * turnSpeed, 1f);
+            float pingPong = Mathf.PingPong(Time.time * turnSpeed, 1f);
 
 
             // Mapping PingPong's 0..1..0 to -1..1 sends x scale through zero, mirroring the image;
             // with turnSpeed 2 each half sweep takes 0.5 seconds.
-            float scaleX = Mathf.Lerp(-1f, 1f, sinValue);
+            float scaleX = Mathf.Lerp(-1f, 1f, pingPong);
 
 
             currentScale.x = scaleX; 

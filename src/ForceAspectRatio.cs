@@ -28,7 +28,7 @@ public class ForceAspectRatio : MonoBehaviour
     /// </summary>
     void ApplyRect()
     {
-        float windowAspect = (float)Screen.width / (float)Screen.height;
+        float windowAspect = (float)Screen.width / Screen.height;
         float scale = windowAspect / targetAspect;
 
         Camera cam = GetComponent<Camera>();
