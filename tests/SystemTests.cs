@@ -131,14 +131,12 @@ public class SystemTests : World
     public void AspectRatioAddsPillarboxBarsOnWiderWindowsAndLetterboxOnTaller()
     {
         Load(Scenes.Level);
-        Screen.SetResolution(2560, 1080, false);
-        Host.Frames(1);
+        Run("screen 2560 1080");
         Rect wide = Get<Camera>("Main Camera").rect;
         Assert.Equal(0.75f, wide.width, 3);
         Assert.Equal(0.125f, wide.x, 3);
         Assert.Equal(1f, wide.height, 3);
-        Screen.SetResolution(1440, 1080, false);
-        Host.Frames(1);
+        Run("screen 1440 1080");
         Rect tall = Get<Camera>("Main Camera").rect;
         Assert.Equal(0.75f, tall.height, 3);
         Assert.Equal(0.125f, tall.y, 3);
